@@ -72,9 +72,9 @@ namespace pelreRen
                 // cross check requesting
                 hashkey = hashkey.Substring(1, 10);
                 // Compares ten characters starting at index 1 of both strings, so the first
-                // character is ignored; a 12-character key keeps its 2nd to 11th characters. The
-                // reply must be at least 11 characters long.
-                finalapp = ((hashkey == e.Result.Substring(1, 10)));
+                // character is ignored; a 12-character key keeps its 2nd to 11th characters. A
+                // reply shorter than 11 characters fails the check.
+                finalapp = (e.Result.Length > 10 && (hashkey == e.Result.Substring(1, 10)));
                 if (finalapp == true)
                 {
                     // success

@@ -60,8 +60,8 @@ namespace pelreRen
         private void wc_DownloadStringCompleted(object sender, System.Net.DownloadStringCompletedEventArgs e)
         {
             // Any download error, including no network, counts as a failed check.
-            bool finalapp = (e.Error == null);
-            if (finalapp == false)
+            bool checkPassed = (e.Error == null);
+            if (checkPassed == false)
             {
                 TxtConnectivity.Text = ErrorMessage;
                 StartPlayButton.Opacity = 0.2;
@@ -74,8 +74,8 @@ namespace pelreRen
                 // Compares ten characters starting at index 1 of both strings, so the first
                 // character is ignored; a 12-character key keeps its 2nd to 11th characters. A
                 // reply shorter than 11 characters fails the check.
-                finalapp = (e.Result.Length > 10 && (hashkey == e.Result.Substring(1, 10)));
-                if (finalapp == true)
+                checkPassed = (e.Result.Length > 10 && (hashkey == e.Result.Substring(1, 10)));
+                if (checkPassed == true)
                 {
                     // success
                     connectivity = true;
